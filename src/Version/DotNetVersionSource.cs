@@ -39,7 +39,7 @@ namespace DeepL.Views.Version
 
         /// <summary>
         /// The checks must stay in descending order, because the first threshold reached wins. For
-        /// example, 461000 passes 394802 and gives 4.6.2. Values below the lowest threshold give
+        /// example, 400000 passes 394802 and gives 4.6.2. Values below the lowest threshold give
         /// null.
         /// </summary>
         static Version GetVersionFromReleaseKey(int releaseKey)

@@ -1,0 +1,7 @@
+namespace DeepL.ViewModels.App
+{
+    public interface IAppInfoViewModel
+    {
+        string Version { get; }
+    }
+}

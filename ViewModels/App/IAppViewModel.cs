@@ -1,0 +1,8 @@
+namespace DeepL.ViewModels.App
+{
+    public interface IAppViewModel
+    {
+        void LogoutIfNotKeepLogin();
+        void PublishAppStartedStatistic();
+    }
+}

@@ -1,0 +1,10 @@
+namespace DeepL.ViewModels.App
+{
+    using System;
+
+    public interface IGetAppVersion
+    {
+        Version Get();
+        string GetSemantic();
+    }
+}

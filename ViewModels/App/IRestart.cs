@@ -1,0 +1,7 @@
+namespace DeepL.ViewModels.App
+{
+    public interface IRestart
+    {
+        void Restart();
+    }
+}

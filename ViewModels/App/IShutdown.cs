@@ -1,0 +1,8 @@
+namespace DeepL.ViewModels.App
+{
+    public interface IShutdown
+    {
+        void ShutdownApplication();
+        bool IsShuttingDownApplication { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DeepL.ViewModels.Helper
+{
+    using System;
+
+    public interface IDisposeOnAppExit : IDisposable
+    {
+    }
+}

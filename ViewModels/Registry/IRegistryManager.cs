@@ -1,0 +1,7 @@
+namespace DeepL.ViewModels.Registry
+{
+    public interface IRegistryManager
+    {
+        IRegistryKey OpenRegistrySpaceKey(RegistrySpace registrySpace);
+    }
+}

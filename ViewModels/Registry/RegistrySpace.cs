@@ -1,0 +1,8 @@
+namespace DeepL.ViewModels.Registry
+{
+    public enum RegistrySpace
+    {
+        LocalMachine,
+        CurrentUser
+    }
+}

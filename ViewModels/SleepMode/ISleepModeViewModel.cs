@@ -1,0 +1,10 @@
+namespace DeepL.ViewModels.SleepMode
+{
+    using System;
+    using System.Reactive;
+
+    public interface ISleepModeViewModel
+    {
+        IObservable<Unit> ObserveWakeUp { get; }
+    }
+}
