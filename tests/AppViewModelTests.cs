@@ -10,6 +10,7 @@ namespace DeepL.Tests
         class SettingsDouble : ISettings
         {
             public bool KeepLogin { get; set; }
+            public string UpdateSource => null;
         }
 
         [Theory]

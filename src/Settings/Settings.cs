@@ -21,6 +21,8 @@ namespace DeepL.Views.Settings
         /// </summary>
         public bool KeepLogin => this.GetValue(nameof(this.KeepLogin)) is 1;
 
+        public string UpdateSource => this.GetValue(nameof(this.UpdateSource)) as string;
+
         object GetValue(string name) =>
             this.registryManager.OpenRegistrySpaceKey(RegistrySpace.CurrentUser).OpenSubKey(Constants.DeepLRegistrySettings)?.GetValue(name);
     }
