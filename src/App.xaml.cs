@@ -32,6 +32,11 @@ namespace DeepL.Views
         /// even when several handlers fire for one failure.
         /// </summary>
         bool hasUnhandledException;
+        /// <summary>
+        /// Set by the first Cleanup, so browser shutdown and disposal run once even when a fatal
+        /// error has cleaned up before Exit.
+        /// </summary>
+        bool isCleanedUp;
         Startup startup;
 
         public App
@@ -216,10 +221,16 @@ namespace DeepL.Views
 
         /// <summary>
         /// Runs on the UI thread because browser shutdown needs it. It waits for a running update
-        /// to finish before disposing.
+        /// to finish before disposing. Only the first call does anything.
         /// </summary>
         void Cleanup()
         {
+            if (this.isCleanedUp)
+            {
+                return;
+            }
+
+            this.isCleanedUp = true;
             this.Dispatcher.Invoke(() =>
             {
                 this.BrowserInitializer.Value.Shutdown();
@@ -230,22 +241,19 @@ namespace DeepL.Views
         }
 
         /// <summary>
-        /// Disposal may already have happened through Cleanup after a fatal error. A second dispose
-        /// is only logged as a warning and does not stop Cleanup.
+        /// Disposal happens in Cleanup, after browser shutdown and the update. When a fatal error
+        /// has already run Cleanup, nothing is done again. A dispose of something already disposed
+        /// is only logged as a warning.
         /// </summary>
         private void App_Exit(object sender, ExitEventArgs e)
         {
             try
             {
-                this.disposeOnAppExit.Dispose();
+                this.Cleanup();
             }
             catch (ObjectDisposedException exception)
             {
                 this.Logger.Value.Warning("Exception during disposing on application exit: {Exception}", exception);
-            }
-            finally
-            {
-                this.Cleanup();
             }
         }
 
@@ -404,7 +412,9 @@ namespace DeepL.Views
             catch (Exception exception)
             {
                 this.Logger.Value.Error("Critical exception in InitializeProgram: {Exception}", exception);
-                this.HandleCriticalError(exception);
+
+                // OnStartup reports it and skips the base Startup handlers.
+                throw;
             }
         }
 

@@ -139,7 +139,7 @@ namespace DeepL.Views.Version
                     RedirectStandardOutput = true
                 };
 
-                var process = new Process { StartInfo = procStartInfo };
+                using var process = new Process { StartInfo = procStartInfo };
                 process.Start();
 
                 // The output is read before WaitForExit. Waiting first can deadlock when the
