@@ -87,7 +87,7 @@ namespace DeepL.Views.Version
 
         public Version GetCoreAppVersionOverCli()
         {
-            return GetCoreOverCliVersion("Microsoft.NETCore.App");
+            return GetCoreVersionOverCli("Microsoft.NETCore.App");
         }
 
         public Version GetCoreVersionOverRegistry()
@@ -119,7 +119,7 @@ namespace DeepL.Views.Version
 
         public Version GetCoreWindowsDesktopVersionOverCli()
         {
-            return GetCoreOverCliVersion("Microsoft.WindowsDesktop.App");
+            return GetCoreVersionOverCli("Microsoft.WindowsDesktop.App");
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace DeepL.Views.Version
         /// and returns the highest matching version. It returns 0.0.0 when dotnet is missing, fails
         /// or has no match.
         /// </summary>
-        Version GetCoreOverCliVersion(string label) {
+        Version GetCoreVersionOverCli(string label) {
             // https://stackoverflow.com/a/49872604
             // https://github.com/Microsoft/vstest/blob/master/src/vstest.console/Internal/ConsoleParameters.cs#L41-L54
             try {
