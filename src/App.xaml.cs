@@ -365,7 +365,7 @@ namespace DeepL.Views
 
                 // Resolving the lazy value builds the main window graph from the container. This
                 // is where the dependency container actually initializes.
-                this.MainWindow = (Window) this.MainWindowAndDisplayStartWindow.Value.MainWindow;
+                this.MainWindow = this.MainWindowAndDisplayStartWindow.Value.MainWindow;
 
                 this.Logger.Value.Info("Container initialized.");
             }

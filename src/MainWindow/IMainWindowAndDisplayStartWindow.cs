@@ -1,13 +1,11 @@
 namespace DeepL.Views.MainWindow
 {
+    using System.Windows;
     using ViewModels.Dialogs.Display;
 
     public interface IMainWindowAndDisplayStartWindow
     {
-        /// <summary>
-        /// The main window, which App casts to Window.
-        /// </summary>
-        object MainWindow { get; }
+        Window MainWindow { get; }
         IDisplayStartWindow DisplayStartWindow { get; }
     }
 }

@@ -37,7 +37,7 @@ namespace DeepL.Views.MainWindow
                 .DisposeLaterBy(compositeDisposable);
         }
 
-        object IMainWindowAndDisplayStartWindow.MainWindow => this;
+        Window IMainWindowAndDisplayStartWindow.MainWindow => this;
 
         public IDisplayStartWindow DisplayStartWindow => this;
 
