@@ -389,7 +389,7 @@ namespace DeepL.Views
             {
                 if (this.startup != null && this.startup.IsFileNameValid)
                 {
-                    // The second argument to TranslateFile is set to true.
+                    // Activates the main window, so the file is shown to the user.
                     this.Events.Publish(new TranslateFile(new[]
                     {
                         this.startup.FileName

@@ -9,10 +9,6 @@ namespace DeepL.Views
 
     partial class AppContext : IAppContext
     {
-        /// <summary>
-        /// The culture service is requested and discarded: resolving it is enough for its side
-        /// effect, which happens before the rest of the context.
-        /// </summary>
         readonly IpcFacade ipcFacade;
         readonly IHaveBackgroundScheduler haveBackgroundScheduler;
         readonly Lazy<IHaveMainScheduler> haveMainScheduler;
@@ -24,6 +20,8 @@ namespace DeepL.Views
 
         public AppContext
         (
+            // The culture service is requested and discarded: resolving it is enough for its side
+            // effect, which happens before the rest of the context.
             ICurrentCultureInfo _,
 
             IpcFacade ipcFacade,
